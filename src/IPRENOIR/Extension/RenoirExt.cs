@@ -89,14 +89,12 @@ namespace BL.Renoir.Extension
 
                     ContactPool pool = new ContactPool();
 
-                    Dictionary<string, object> dic_append_data = doc.AppendData as Dictionary<string, object>;
-
                     for (int i = 1; i <= 200; i++)
                     {
                         string key = string.Format("CNT{0:D3}", i);
-                        if (dic_append_data.ContainsKey(key))
+                        if (doc.AppendData.ContainsKey(key))
                         {
-                            byte[] bytes = dic_append_data[key] as byte[];
+                            byte[] bytes = doc.AppendData[key] as byte[];
                             pool.AddContact(Contact.Parse(bytes));
                         }
                     }
@@ -119,7 +117,7 @@ namespace BL.Renoir.Extension
                         {
                             if (member_list_list.Contains(pid))
                             {
-                                ((member_list_list[pid] as PrivateGrpCnt).members as Dictionary<string, object>)
+                                (member_list_list[pid] as PrivateGrpCnt).members
                                     .Add(private_cnt.Name, null);
                             }
                         }
@@ -223,8 +221,8 @@ namespace BL.Renoir.Extension
                     IRecSet private_grp_set = doc.Root.GetSet("/root/CT/PrivateGroups") as IRecSet;
                     doc.Root.GetSet("/root/CT/PrivateContacts");
 
-                    Contact[] private_cnts = (pool.AllPrivates as List<Contact>).ToArray();
-                    Contact[] private_grps = (pool.AllPrivateGrps as List<Contact>).ToArray();
+                    Contact[] private_cnts = pool.AllPrivates.ToArray();
+                    Contact[] private_grps = pool.AllPrivateGrps.ToArray();
 
                     int grpcount = pool.AllPrivateGrps.Count;
                     int cntcount = pool.AllPrivates.Count;
@@ -283,9 +281,8 @@ namespace BL.Renoir.Extension
                     }
                     foreach (Contact cnt in pool.AllPrivateGrps)
                     {
-                        PrivateGrpCnt pg = cnt as PrivateGrpCnt;
                         string key = string.Format("CNT{0:D3}", curcount++);
-                        byte[] pg_data = Contact.DeParse(pg);
+                        byte[] pg_data = Contact.DeParse(cnt);
                         
                         if (pg_data != null)
                             doc.AppendData.Add(key, pg_data);
