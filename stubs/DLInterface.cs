@@ -18,7 +18,7 @@ namespace Motorola.CommonTool.DL.Interface
 
     public interface IRangeField
     {
-        int Value { get; }
+        object Value { get; }
     }
 
     public interface IBoolField
@@ -97,7 +97,7 @@ namespace Motorola.CommonTool.DL.Interface
 
     public class RangeField : IRangeField
     {
-        public int Value { get; set; }
+        public object Value { get; set; }
     }
 
     public class BoolField : IBoolField
