@@ -13,12 +13,12 @@ namespace BL.Renoir.Extension
     /// 
     public class RenoirExt : ICpServiceExt
     {
+        #region ICpServiceExt 成员
+
         /// <summary>
         /// 当创建制定的抹单时进行特殊处理
         /// </summary>
         /// <param name="doc"></param>
-        #region ICpServiceExt 成员
-
         void ICpServiceExt.OnCreatedDefaultData(IDLDocument doc)
         {
 
