@@ -165,25 +165,25 @@ namespace BL.Renoir.Extension
 
                     doc.IOCodePlugData("KEY_CNT", ref tempObj, true);
 
-                    IRangeField range_private = doc.Root.GetField("/root/CT/numOfPrivate") as IRangeField;
+                    IRangeField range_num = doc.Root.GetField("/root/CT/numOfPrivate") as IRangeField;
 
-                    for (int i = 0; i < (int)range_private.Value; i++)
+                    for (int i = 0; i < (int)range_num.Value; i++)
                     {
                         pool.AddContact(new PrivateCnt());
                     }
 
-                    range_private = doc.Root.GetField("/root/CT/numOfPrivateGrp") as IRangeField;
+                    range_num = doc.Root.GetField("/root/CT/numOfPrivateGrp") as IRangeField;
 
-                    for (int i = 0; i < (int)range_private.Value; i++)
+                    for (int i = 0; i < (int)range_num.Value; i++)
                     {
                         PrivateGrpCnt grp = new PrivateGrpCnt();
                         grp.btDefHomeGrp = (byte)i;
                         pool.AddContact(grp);
                     }
 
-                    range_private = doc.Root.GetField("/root/CT/numOfPublic") as IRangeField;
+                    range_num = doc.Root.GetField("/root/CT/numOfPublic") as IRangeField;
 
-                    for (int i = 0; i < (int)range_private.Value; i++)
+                    for (int i = 0; i < (int)range_num.Value; i++)
                     {
                         pool.AddContact(new PublicCnt());
                     }
