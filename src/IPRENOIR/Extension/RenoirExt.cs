@@ -213,7 +213,7 @@ namespace BL.Renoir.Extension
                     ContactPool pool = tempObj as ContactPool;
 
                     // 对私密条目按Hopset排序
-                    // 对公互条目按Hopset排序
+                    // 对公共条目按Hopset排序
 
                     pool.SortPrivateByHopset();
                     pool.SortPublicsByHopset();
